@@ -8,7 +8,6 @@ using System.Text;
 using System.Xml;
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Player settings and progress, kept in memory and written as XML through an FSaveFile with
@@ -291,6 +290,7 @@ public class FPlayerData
         root.AddChild("FullScreen", FullScreen);
         root.AddChild("ConstrainCursor", ConstrainCursor);
         root.AddChild("InstalledDateTime", InstalledDateTime);
+        root.AddChild("PlayerGuid", PlayerGuid.ToString());
         root.AddChild("DoubleTapTimeout", DoubleTapTimeout);
         root.AddChild("PopupTimeout", PopupTimeout);
         root.AddChild("HighestBuildNumberSeen", HighestBuildNumberSeen);

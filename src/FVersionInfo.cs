@@ -1,0 +1,4 @@
+public static class FVersionInfo
+{
+	public const int CoreBuildNumber = 1;
+}
