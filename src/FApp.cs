@@ -11,6 +11,9 @@ public class FApp : MonoBehaviour
 	public static FPlayerStats PlayerStats { get; set; }
 	public static FSoundManager SoundManager { get; set; }
 	public static bool InitComplete { get; set; }
+	public static FWorld World { get; set; }
+	public static FWorldManager WorldManager { get; set; }
+	public static FProtoUnitManager ProtoUnitManager { get; set; }
 
 	/// <summary>
 	/// Applies PlayerData's shadow quality and anti-aliasing to the engine. Nothing happens before

@@ -81,6 +81,14 @@ public class FPlayerStats
 		FApp.PlayerData.Save();
 	}
 
+	/// <summary>
+	/// The active slot's percent complete, 0 with no active slot.
+	/// </summary>
+	public float GetPercentComplete()
+	{
+		return CurrentPlayerState == null ? 0f : CurrentPlayerState.GetPercentComplete();
+	}
+
 	// ========================================================================
 	//  Serialization
 	// ========================================================================
