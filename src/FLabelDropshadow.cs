@@ -57,7 +57,7 @@ public class FLabelDropshadow : FNode
 		mDropShadow.DockInside(this, InnerDock.MIDDLE_CENTER, Extents.size, 2f, -2);
 		mLabel.DockInside(this, InnerDock.MIDDLE_CENTER, Extents.size, 0, 0);
 	}
-	public void ShrinkToFitContainer(bool which)
+	public void ShrinkToFitContainer(bool which = true)
 	{
 		mDropShadow.ShrinkToFitContainer(which);
 		mLabel.ShrinkToFitContainer(which);
