@@ -8,8 +8,8 @@ using UnityEngine;
 
 /// <summary>
 /// One save file in Application.persistentDataPath. With cycling, each save writes the next of
-/// CycleCount rotating copies (name.0, name.1, …) and a marker file records the newest, so Load
-/// reads the newest copy first, also after a restart.
+/// CycleCount rotating copies (name, name.1, name.2) and a marker file records the newest, so Load
+/// reads the newest copy first, also after a restart. Without cycling there is only the file name.
 /// </summary>
 public class FSaveFile
 {
@@ -58,7 +58,7 @@ public class FSaveFile
 
 	protected string PathAt(int position)
 	{
-		return Path.Combine(Application.persistentDataPath, mCycleCount > 1 ? mFilename + "." + position : mFilename);
+		return Path.Combine(Application.persistentDataPath, position == 0 ? mFilename : mFilename + "." + position);
 	}
 
 	protected string PlayerPrefsKey { get { return "FSaveFile." + mFilename; } }
