@@ -283,19 +283,6 @@ public class FNode
 		get { return false; }
 	}
 
-	/// <summary>Whether a point on the stage falls inside every clipping node above this one.</summary>
-	internal bool IsInsideClipAt(Vector2 point)
-	{
-		for (FNode node = mParent; node != null; node = node.mParent)
-		{
-			if (node.ClipsContents && !Contains(node.StageRect, point))
-			{
-				return false;
-			}
-		}
-		return true;
-	}
-
 	internal static bool Contains(Rect rect, Vector2 point)
 	{
 		return point.x >= rect.x && point.x <= rect.x + rect.width && point.y >= rect.y && point.y <= rect.y + rect.height;

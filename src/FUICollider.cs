@@ -17,7 +17,7 @@ public class FTouch
 
 /// <summary>
 /// A touch area the size of its box. A touch goes to the top-most collider under it that is drawn
-/// and inside its container collider and any clipping above it, and stops there.
+/// and inside its container collider (a scroll list's items get the list's), and stops there.
 /// </summary>
 public class FUICollider : FNode
 {
@@ -101,6 +101,6 @@ public class FUICollider : FNode
 
 	bool TakesTouchAt(Vector2 point)
 	{
-		return IsDrawn && Contains(StageRect, point) && IsInsideClipAt(point) && (mContainer == null || Contains(mContainer.StageRect, point));
+		return IsDrawn && Contains(StageRect, point) && (mContainer == null || Contains(mContainer.StageRect, point));
 	}
 }
