@@ -245,7 +245,9 @@ public class UITests
 	{
 		FNode stage = UITest.Stage();
 		Page page = new Page();
-		page.SetParent(stage);
+		FNode layer = new FNode("Layer");
+		page.SetParent(layer);
+		layer.SetParent(stage);
 		Engine.Frame(0.125f);
 		Assert.Equal((1, 1, "-960 -540 1920 1080"), (page.Layouts, page.Updates, UITest.Rect(page)));
 
@@ -264,7 +266,7 @@ public class UITests
 		Engine.Frame(0.1f);
 		Assert.Equal(updates, page.Updates);
 
-		page.SetParent(stage);
+		page.SetParent(layer);
 		Assert.Equal(2, page.Layouts);
 		page.TransitionOut();
 		Assert.False(page.OnStage);
