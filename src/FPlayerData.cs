@@ -494,6 +494,11 @@ public class FPlayerData
             PreLoad();
         }
         Init(mLoadedXmlDoc != null);  // Load from file if the data is valid.  It will get set to null if that was bogus.
+        if (mLoadedXmlDoc == null)
+        {
+            // Init(false) has just wiped the identity that PreLoad made for a fresh start.
+            HandleInstall();
+        }
         // Set before anything can call RealSave, which refuses to write until it is true.
         HasLoaded = true;
         if (mLoadedXmlDoc != null && mLoadedXmlDoc.DocumentElement != null)

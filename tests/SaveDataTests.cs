@@ -21,17 +21,17 @@ public class SaveDataTests
 		{
 			string folder = TestWorld.Start();
 			FPlayerData data = TestWorld.Boot();
+			Guid guid = data.PlayerGuid;
+			DateTime installed = data.InstalledDateTime;
+			Assert.NotEqual(Guid.Empty, guid);
+			Assert.NotEqual(DateTime.MinValue, installed);
 			Assert.True(data.NeedSave);
 			data.RealSave(null, true);
 			Assert.False(data.NeedSave);
 			Assert.True(File.Exists(Path.Combine(folder, FPlayerData.cDefaultFilename)));
 
-			// The first start leaves the identity empty (Init(false) after PreLoad clears what
-			// HandleInstall made); the second start makes it, and from then on it is kept.
 			data = TestWorld.Boot();
-			Guid guid = data.PlayerGuid;
-			DateTime installed = data.InstalledDateTime;
-			Assert.NotEqual(Guid.Empty, guid);
+			Assert.Equal(guid, data.PlayerGuid);
 			data.EffectVolume = 0.25f;
 			data.MusicVolume = 0f;
 			data.AddPermanentUnlock("Hero2");
