@@ -1,12 +1,8 @@
-using System;
-
 /// <summary>
 /// A node that shows one element of the atlas.
 /// </summary>
 public class FSprite : FNode
 {
-	FAtlasElement mElement;
-
 	public FSprite(string element)
 	: this(element, element)
 	{
@@ -18,20 +14,18 @@ public class FSprite : FNode
 		SetSprite(element);
 	}
 
-	public string ElementName
-	{
-		get { return mElement.Name; }
-	}
+	public string ElementName { get; protected set; }
 
-	/// <summary>Shows another element; the name must be in the atlas.</summary>
+	/// <summary>
+	/// Shows another element. One that is not in the atlas is logged and shows as a blank.
+	/// </summary>
 	public void SetSprite(string element)
 	{
-		FAtlasElement found = Futile.AtlasManager.GetElementWithName(element);
-		if (found == null)
+		if (Futile.AtlasManager.GetElementWithName(element) == null)
 		{
-			throw new ArgumentException("No atlas element named " + element);
+			FLog.Error("No atlas element named " + element);
 		}
-		mElement = found;
+		ElementName = element;
 	}
 }
 
