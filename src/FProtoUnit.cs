@@ -26,12 +26,12 @@ public class FProtoUnit
 		{
 			return true;
 		}
-		FPlayerState state = FApp.PlayerStats != null ? FApp.PlayerStats.CurrentPlayerState : null;
+		FPlayerState state = FApp.PlayerStats.CurrentPlayerState;
 		if (state != null && state.UnlockedCharacters.Contains(Name))
 		{
 			return true;
 		}
-		return FApp.PlayerData != null && FApp.PlayerData.PermanentUnlocks.Contains(Name);
+		return FApp.PlayerData.PermanentUnlocks.Contains(Name);
 	}
 }
 

@@ -19,7 +19,7 @@ public class FRoom
 	{
 		get
 		{
-			FPlayerState state = FApp.PlayerStats != null ? FApp.PlayerStats.CurrentPlayerState : null;
+			FPlayerState state = FApp.PlayerStats.CurrentPlayerState;
 			return StartDatas.Where(data => state == null || !state.FoundCollectibles.Contains(data.Id));
 		}
 	}

@@ -56,7 +56,7 @@ public class FSaveRecoveryNode : FUIButton
 
 		// The percentage is read right after each switch, so it reports that slot type. Normal is
 		// checked before classic.
-		if (stats.SwitchToFirstSaveSlotOfType((int)FPlayerData.SaveTypes.NORMAL))
+		if (stats.SwitchToFirstSaveSlotOfType((int)FPlayerStats.SaveTypes.NORMAL))
 		{
 			float percent = stats.GetPercentComplete();
 			// Zero percent blanks the line. If no slot of the type exists, the label keeps its
@@ -71,7 +71,7 @@ public class FSaveRecoveryNode : FUIButton
 				mNormalSave.Text = string.Empty;
 			}
 		}
-		if (stats.SwitchToFirstSaveSlotOfType((int)FPlayerData.SaveTypes.CLASSIC))
+		if (stats.SwitchToFirstSaveSlotOfType((int)FPlayerStats.SaveTypes.CLASSIC))
 		{
 			float percent = stats.GetPercentComplete();
 			if (percent > 0f)
