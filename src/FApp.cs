@@ -14,6 +14,7 @@ public class FApp : MonoBehaviour
 	public static FWorld World { get; set; }
 	public static FWorldManager WorldManager { get; set; }
 	public static FProtoUnitManager ProtoUnitManager { get; set; }
+	public static FHUD HUD { get; set; }
 
 	/// <summary>
 	/// Applies PlayerData's shadow quality and anti-aliasing to the engine. Nothing happens before
@@ -43,5 +44,58 @@ public class FApp : MonoBehaviour
 	public static void ResetUpgradeableData()
 	{
 		PlayerStats = new FPlayerStats();
+	}
+
+	// ========================================================================
+	//  Engine messages
+	// ========================================================================
+	/// <summary>
+	/// Sets up the framework, the data and the save data, then shows the title page.
+	/// </summary>
+	void Awake()
+	{
+		InitComplete = false;
+		World = null;
+		Engine.AddComponent<Futile>();
+		WorldManager = new FWorldManager(Resources.Load<TextAsset>("Worlds").text);
+		ProtoUnitManager = new FProtoUnitManager(Resources.Load<TextAsset>("ProtoUnits").text);
+		SoundManager = new FSoundManager();
+		PlayerStats = new FPlayerStats();
+		PlayerData = new FPlayerData();
+		PlayerData.Load(false);
+		HUD = new FHUD();
+		HUD.PushPage(HUD.PageLegendMainMenu);
+		InitComplete = true;
+	}
+
+	/// <summary>
+	/// Input for the pages, music fades, play time while a world runs, and the save when one is asked
+	/// for.
+	/// </summary>
+	void Update()
+	{
+		HUD.HandleInput(Time.deltaTime);
+		SoundManager.Update(Time.deltaTime);
+		if (World != null && World.State == FWorld.GameState.RUNNING && PlayerStats.CurrentPlayerState != null)
+		{
+			PlayerStats.CurrentPlayerState.TotalGameTime += Time.deltaTime;
+		}
+		if (PlayerData.NeedSave || PlayerData.QueuedSave)
+		{
+			PlayerData.RealSave();
+		}
+	}
+
+	/// <summary>
+	/// Saves once any write still in progress is done (RealSave only queues behind it), and waits
+	/// until the save is on disk.
+	/// </summary>
+	void OnApplicationQuit()
+	{
+		do
+		{
+			PlayerData.RealSave(null, true);
+		}
+		while (PlayerData.QueuedSave);
 	}
 }

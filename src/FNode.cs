@@ -255,26 +255,32 @@ public class FNode
 	/// <summary>True while the node is on stage, visible up the tree and not clipped away.</summary>
 	public bool IsDrawn
 	{
-		get
+		get { return IsShown(true); }
+	}
+
+	/// <summary>
+	/// On stage, not clipped away, and visible itself (and up the tree too, with upTheTree). A
+	/// collider takes touches while its own flag is set: hiding only a parent does not block it.
+	/// </summary>
+	internal bool IsShown(bool upTheTree)
+	{
+		if (!mOnStage)
 		{
-			if (!mOnStage)
+			return false;
+		}
+		Rect rect = StageRect;
+		for (FNode node = this; node != null; node = node.mParent)
+		{
+			if (!node.mVisible && (upTheTree || node == this))
 			{
 				return false;
 			}
-			Rect rect = StageRect;
-			for (FNode node = this; node != null; node = node.mParent)
+			if (node != this && node.ClipsContents && !Overlaps(node.StageRect, rect))
 			{
-				if (!node.mVisible)
-				{
-					return false;
-				}
-				if (node != this && node.ClipsContents && !Overlaps(node.StageRect, rect))
-				{
-					return false;
-				}
+				return false;
 			}
-			return true;
 		}
+		return true;
 	}
 
 	/// <summary>True for a node that clips what lies under it to its own rect.</summary>

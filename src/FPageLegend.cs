@@ -1,4 +1,3 @@
-using Futile;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Futile;
 using System;
 using UnityEngine;
 
@@ -540,11 +539,11 @@ public class FPageLegendMainMenu : FUIPage
 			playerStats.Deserialize(root.GetChildValue("SavedState", string.Empty));
 
 			//Add the auto and free play saves in
-			if(playerStats.SwitchToFirstSaveSlotOfType(FPlayerStatsSaveState.SaveType.Auto))
+			if(playerStats.SwitchToFirstSaveSlotOfType((int)FPlayerStats.SaveTypes.NORMAL))
 			{
 				FApp.PlayerStats.SavedPlayerStates.Add(playerStats.CurrentPlayerState);
 			}
-			if(playerStats.SwitchToFirstSaveSlotOfType(FPlayerStatsSaveState.SaveType.FreePlay))
+			if(playerStats.SwitchToFirstSaveSlotOfType((int)FPlayerStats.SaveTypes.CLASSIC))
 			{
 				FApp.PlayerStats.SavedPlayerStates.Add(playerStats.CurrentPlayerState);
 			}
@@ -594,7 +593,7 @@ public class FPageLegendMainMenu : FUIPage
 			playerStats.Deserialize(root.GetChildValue("SavedState", string.Empty));
 
 			bool hasProgress = false;
-			if(playerStats.SwitchToFirstSaveSlotOfType(FPlayerStatsSaveState.SaveType.Auto))
+			if(playerStats.SwitchToFirstSaveSlotOfType((int)FPlayerStats.SaveTypes.NORMAL))
 			{
 				if(playerStats.GetPercentComplete() > 0.0f)
 				{
@@ -602,7 +601,7 @@ public class FPageLegendMainMenu : FUIPage
 				}
 			}
 
-			if(playerStats.SwitchToFirstSaveSlotOfType(FPlayerStatsSaveState.SaveType.FreePlay))
+			if(playerStats.SwitchToFirstSaveSlotOfType((int)FPlayerStats.SaveTypes.CLASSIC))
 			{
 				if(playerStats.GetPercentComplete() > 0.0f)
 				{

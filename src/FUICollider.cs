@@ -101,6 +101,6 @@ public class FUICollider : FNode
 
 	bool TakesTouchAt(Vector2 point)
 	{
-		return IsDrawn && Contains(StageRect, point) && (mContainer == null || Contains(mContainer.StageRect, point));
+		return IsShown(false) && Contains(StageRect, point) && (mContainer == null || Contains(mContainer.StageRect, point));
 	}
 }

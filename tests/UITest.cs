@@ -42,6 +42,14 @@ static class UITest
 		return string.Join(" ", nodes.Where(n => n.IsDrawn).Select(n => n is FSprite ? ((FSprite)n).ElementName : n is FLabel ? ((FLabel)n).Text : null).Where(s => s != null));
 	}
 
+	/// <summary>The first node on stage with this name.</summary>
+	public static FNode Find(string name)
+	{
+		List<FNode> nodes = new List<FNode>();
+		Collect(Futile.Instance.Stage, nodes);
+		return nodes.FirstOrDefault(n => n.Name == name);
+	}
+
 	static void Collect(FNode node, List<FNode> nodes)
 	{
 		foreach (FNode child in node.Children)
