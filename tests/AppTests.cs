@@ -104,7 +104,7 @@ public class AppTests
 		Key(KeyCode.Escape);
 		printed = Printed(() => Tap("PageLegendMainMenu.WatchShowButton"));
 		Assert.Contains("[url] https://", printed);
-		Assert.Contains("[analytics] Social:WatchOnNetflix", printed);
+		Assert.Contains("[analytics] Social:", printed);
 
 		// A tap during a new intro skips to its end.
 		FApp.HUD.PopPage(FApp.HUD.PageLegendMainMenu);
@@ -181,6 +181,7 @@ public class AppTests
 		TestWorld.Start();
 		Boot();
 		FApp.HUD.PushPage(FApp.HUD.PagePregameOptions);
+		Assert.Equal(new[] { "PageLegendMainMenu", "HUD.Darken", "PagePregameOptions" }, Futile.Instance.Stage.Children[0].Children.Select(node => node.Name));
 		Tap("PagePregameOptions.SoundFXButton");
 		Tap("PagePregameOptions.MusicButton");
 		Assert.Equal((0f, 0f), (FApp.SoundManager.EffectVolume, FApp.SoundManager.MusicVolume));

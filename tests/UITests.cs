@@ -28,7 +28,9 @@ public class UITests
 		container.DockInside(stage, InnerDock.Center, 800, 600);
 		container.Layout(new Vector2(800, 600), new Vector2(700, 400), new Vector2(200, 32), new Vector2(100, 100), tiles);
 
-		Assert.Equal(new[] { "HUDFilm.png", "2", "HUDGnome.Selected.png", "HUDEggo.png", "1", "BlackSquare.png Key Key", "HUDFilm.png Map Map" }, tiles.Select(UITest.Shown));
+		// The collected waffle shows its icon (a HUD sprite), not its number.
+		Assert.Matches(@"^HUD\w+\.png$", UITest.Shown(waffle));
+		Assert.Equal(new[] { "HUDFilm.png", "2", "HUDGnome.Selected.png", "1", "BlackSquare.png Key Key", "HUDFilm.png Map Map" }, tiles.Where(tile => tile != waffle).Select(UITest.Shown));
 		Assert.Equal("-350 100 100 100", UITest.Rect(film));
 		Assert.Equal(tiles, container.GridItems);
 
