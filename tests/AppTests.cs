@@ -41,23 +41,6 @@ public class AppTests
 		Engine.Run(0.5f);
 	}
 
-	/// <summary>Runs the action and returns what the stand-ins printed meanwhile.</summary>
-	static string Printed(Action action)
-	{
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return output.ToString();
-	}
-
 	/// <summary>A save file with one slot of the type that has found the collectibles.</summary>
 	static void WriteSave(string filename, bool checkedForLostSaves, int saveType, params string[] found)
 	{
@@ -78,7 +61,7 @@ public class AppTests
 	public void TitleScreenPlaysItsIntroAndOpensWhatItsButtonsSay()
 	{
 		TestWorld.Start();
-		string printed = Printed(Boot);
+		string printed = UITest.Printed(Boot);
 		Assert.Contains("[audio] play MenuTheme", printed);
 		FNode letter = UITest.Find("PageLegendMainMenu.Stranger0");
 		FNode bar = UITest.Find("PageLegendMainMenu.TopBar");
@@ -102,7 +85,7 @@ public class AppTests
 		Tap("PageLegendMainMenu.OptionsButton");
 		Assert.True(FApp.HUD.PagePregameOptions.OnStage);
 		Key(KeyCode.Escape);
-		printed = Printed(() => Tap("PageLegendMainMenu.WatchShowButton"));
+		printed = UITest.Printed(() => Tap("PageLegendMainMenu.WatchShowButton"));
 		Assert.Contains("[url] https://", printed);
 		Assert.Contains("[analytics] Social:", printed);
 
@@ -187,8 +170,8 @@ public class AppTests
 		Assert.Equal((0f, 0f), (FApp.SoundManager.EffectVolume, FApp.SoundManager.MusicVolume));
 		Tap("PagePregameOptions.SoundFXButton");
 		Assert.Equal(("Sound: On", "Music: Off"), (Text("PagePregameOptions.SoundFXButton.Label"), Text("PagePregameOptions.MusicButton.Label")));
-		Assert.Contains("[audio] play UIFail", Printed(() => Tap("PagePregameOptions.LeaderboardButton")));
-		Assert.Contains("[audio] play UIFail", Printed(() => Tap("PagePregameOptions.AchievementsButton")));
+		Assert.Contains("[audio] play UIFail", UITest.Printed(() => Tap("PagePregameOptions.LeaderboardButton")));
+		Assert.Contains("[audio] play UIFail", UITest.Printed(() => Tap("PagePregameOptions.AchievementsButton")));
 		Tap("PagePregameOptions.AboutButton");
 		Assert.True(FApp.HUD.PageAbout.OnStage);
 		Tap("PageAbout.CloseButton");

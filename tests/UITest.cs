@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -40,6 +42,23 @@ static class UITest
 		List<FNode> nodes = new List<FNode>();
 		Collect(root, nodes);
 		return string.Join(" ", nodes.Where(n => n.IsDrawn).Select(n => n is FSprite ? ((FSprite)n).ElementName : n is FLabel ? ((FLabel)n).Text : null).Where(s => s != null));
+	}
+
+	/// <summary>Runs the action and returns what the stand-ins printed meanwhile.</summary>
+	public static string Printed(Action action)
+	{
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
 	}
 
 	/// <summary>The first node on stage with this name.</summary>

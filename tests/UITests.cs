@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -34,22 +33,15 @@ public class UITests
 		Assert.Equal("-350 100 100 100", UITest.Rect(film));
 		Assert.Equal(tiles, container.GridItems);
 
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try
+		string printed = UITest.Printed(() =>
 		{
 			foreach (FUIScrollListItem tile in new FUIScrollListItem[] { film, missingFilm, gnome, waffle, heart, item })
 			{
 				UITest.Tap(tile);
 			}
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
+		});
 		Assert.Equal(new[] { "film0", "gnome4", "waffle2", "A key" }, calls);
-		Assert.Equal(4, output.ToString().Split('\n').Count(line => line.StartsWith("[audio] play UIButton")));
+		Assert.Equal(4, printed.Split('\n').Count(line => line.StartsWith("[audio] play UIButton")));
 
 		missingFilm.UpdateStatus(true, true);
 		film.UpdateStatus(false, false);
