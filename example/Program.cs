@@ -46,7 +46,7 @@ public static class Program
 					Vector2 point = Point(words, 1);
 					Input.QueueMouse(point, true);
 					Input.QueueMouse(point, false);
-					Frames(2);
+					Engine.Run(2 * cFrameTime);
 					break;
 				case "drag":
 					Vector2 from = Point(words, 1);
@@ -56,11 +56,11 @@ public static class Program
 						Input.QueueMouse(from + (to - from) * (i / 10f), true);
 					}
 					Input.QueueMouse(to, false);
-					Frames(12);
+					Engine.Run(12 * cFrameTime);
 					break;
 				case "key":
 					Input.QueueKey(Enum.Parse<KeyCode>(words[1], true));
-					Frames(1);
+					Engine.Frame(cFrameTime);
 					break;
 				case "wait":
 					Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
@@ -79,14 +79,6 @@ public static class Program
 	static Vector2 Point(string[] words, int index)
 	{
 		return new Vector2(float.Parse(words[index], CultureInfo.InvariantCulture), float.Parse(words[index + 1], CultureInfo.InvariantCulture));
-	}
-
-	static void Frames(int count)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			Engine.Frame(cFrameTime);
-		}
 	}
 
 	/// <summary>
