@@ -43,11 +43,14 @@ public class FHUD
 	public FPageDebug PageDebug { get; protected set; }
 	public FPageLegendWorld PageLegendWorld { get; protected set; }
 
-	/// <summary>Puts the page on top of the stack, and so on stage.</summary>
+	/// <summary>Puts the page on top of the stack, and so on stage, below any page it opens as it joins.</summary>
 	public void PushPage(FUIPage page)
 	{
+		if (page.HasParent)
+		{
+			page.MoveToTop();
+		}
 		page.SetParent(mPageLayer);
-		page.MoveToTop();
 		UpdateDarken();
 	}
 

@@ -114,6 +114,7 @@ public class AppTests
 
 		Boot();
 		Assert.Equal("Saves Out of Date", Text("DialogOk.Title"));
+		Assert.Equal(new[] { "PageLegendMainMenu", "HUD.Darken", "DialogOk" }, UITest.Find("HUD.Pages").Children.Select(page => page.Name));
 		Assert.Equal(new[] { cNormal }, FApp.PlayerStats.SavedPlayerStates.Select(state => state.SaveType));
 		Assert.Contains("Scout", FApp.PlayerData.PermanentUnlocks);
 		Key(KeyCode.Escape);
