@@ -17,7 +17,7 @@ public class FLabelDropshadow : FNode
 		mDropShadow.Color = Color.blue;
 		mDropShadow.SetParent(this);
 
-		mLabel = new FLabel(Name + ".DropShadow", fontStyleName, text, pointSize, shrinkToFitContainer, usesMarkup, convertToEllipses);
+		mLabel = new FLabel(Name + ".Label", fontStyleName, text, pointSize, shrinkToFitContainer, usesMarkup, convertToEllipses);
 		mLabel.SetParent(this);
 	}
 

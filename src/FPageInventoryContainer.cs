@@ -48,6 +48,8 @@ public class FPageInventoryContainer : FNode
         // With null items only the docking is redone and the current grid contents stay.
         if ( items != null )
         {
+            // A copy, since the list passed may be GridItems itself, which is cleared next.
+            items = new List<FUIScrollListItem>( items );
             mGrid.RemoveItems();
             mGridItems.Clear();
             // Sizes are set before the items are re-added and laid out.

@@ -191,7 +191,7 @@ public class FPageLegendMainMenu : FUIPage
 			FApp.SoundManager.PlayMusic("MenuTheme", 0.25f, 0.25f, true);
 		}
 
-		// The blink timer restarts here so the first toggle comes 0.35 s after the page appears.
+		// The blink timer restarts here. The blink itself waits until the intro has finished.
 		mNewGameButton.Visible = false;
 		mLastVisSwitch = Time.time;
 
@@ -418,7 +418,8 @@ public class FPageLegendMainMenu : FUIPage
 	{
 		base.HandleUpdate();
 
-		if(Time.time - mLastVisSwitch > cTimeBetweenAlphaSwitch)
+		// The start button blinks only once the intro has finished and shown it.
+		if(mIntroFinished && Time.time - mLastVisSwitch > cTimeBetweenAlphaSwitch)
 		{
 			mNewGameButton.Visible = !mNewGameButton.Visible;
 			mLastVisSwitch = Time.time;

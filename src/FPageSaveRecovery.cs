@@ -40,7 +40,7 @@ public class FPageSaveRecovery : FUIPage
 		mTitleText.Color = Color.red;
 		mTitleText.SetParent(mBackground);
 
-		mButtonStack = new FNodeStack(Name + ".SaveButtons", FNodeStack.Modes.LeftToRight);
+		mButtonStack = new FNodeStack(Name + ".SaveButtons", FNodeStack.Modes.TopDownDescending);
 		mButtonStack.SetParent(mBackground);
 
 		mResetText = new FLabel(Name + ".Reset", "DefaultStyle", FLoc.GetString("SaveRecovery.Warning"), 32);

@@ -300,6 +300,20 @@ public class FPlayerData
         root.AddChild("KeyScrollAcceleration", KeyScrollAcceleration);
         root.AddChild("MouseScrollSpeed", MouseScrollSpeed);
         root.AddChild("MouseScrollAcceleration", MouseScrollAcceleration);
+        root.AddChild("TipIndex", TipIndex);
+        root.AddChild("LastNewsItemSeen", LastNewsItemSeen);
+        root.AddChild("ShadowQuality", ShadowQuality);
+        root.AddChild("EnableAA", EnableAA);
+        root.AddChild("EnableBloom", EnableBloom);
+        root.AddChild("EnableSSAO", EnableSSAO);
+        root.AddChild("EnableGibs", EnableGibs);
+        root.AddChild("ForceDrag", ForceDrag);
+        root.AddChild("AllowZoom", AllowZoom);
+        XmlElement newThings = root.AddChild("NewThings");
+        foreach (KeyValuePair<string, bool> thing in mNewThings)
+        {
+            newThings.AddChild("Thing", thing.Key, "New", thing.Value ? "true" : "false");
+        }
         root.AddChild("SavedState", FApp.PlayerStats.Serialize());
         // Names are joined with '|', so a name that contains '|' comes back from LoadXml as
         // several unlocks.

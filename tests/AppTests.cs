@@ -210,6 +210,7 @@ public class AppTests
 		Tap("DialogYesNo.Answer0");
 		FUIPage page = FApp.HUD.PageSaveRecovery;
 		Assert.Contains("Button002.png 1 Normal: 25.0%  Button002.png 2  Classic: 50.0%", UITest.Shown(page));
+		Assert.Equal("-250 -18 500 128", UITest.Rect(UITest.Find("PageSaveRecovery.Button_PlayerData_Online.xml")));
 		Tap("PageSaveRecovery.Button_PlayerData.xml");
 		Assert.False(page.OnStage);
 		Assert.Equal(new[] { cNormal }, FApp.PlayerStats.SavedPlayerStates.Select(state => state.SaveType));

@@ -36,6 +36,12 @@ public class SaveDataTests
 			data.MusicVolume = 0f;
 			data.AddPermanentUnlock("Hero2");
 			data.AddConsoleCommand("give all");
+			data.SetShadowQuality(1, false);
+			data.SetEnableAA(false, false);
+			data.SetEnableBloom(false, false);
+			data.SetEnableSSAO(false, false);
+			data.AllowZoom = true;
+			data.SetNewThing("Hat", true);
 			FApp.PlayerStats.AddSaveSlot(cClassic);
 			FApp.PlayerStats.SwitchSaveSlot(0);
 			FApp.PlayerStats.CurrentWorld = "Forest";
@@ -51,6 +57,8 @@ public class SaveDataTests
 			Assert.Equal(0f, data.MusicVolume);
 			Assert.Equal(new[] { "Hero2" }, data.PermanentUnlocks);
 			Assert.Equal(new[] { "give all" }, data.ConsoleCommands);
+			Assert.Equal((1, false, false, false, true), (data.ShadowQuality, data.EnableAA, data.EnableBloom, data.EnableSSAO, data.AllowZoom));
+			Assert.True(data.IsNewThing("Hat"));
 			Assert.True(FApp.PlayerStats.SwitchToFirstSaveSlotOfType(cClassic));
 			FPlayerState slot = FApp.PlayerStats.CurrentPlayerState;
 			Assert.Equal(("Forest", 12.5f), (slot.CurrentWorld, slot.TotalGameTime));
