@@ -530,7 +530,7 @@ public class FPageLegendMainMenu : FUIPage
 
 		foreach(var data in totalDatas)
 		{
-			if(data.LoadedXmlDoc == null || data.LoadedXmlDoc == null)
+			if(data.LoadedXmlDoc == null)
 			{
 				continue;
 			}
@@ -584,7 +584,7 @@ public class FPageLegendMainMenu : FUIPage
 		int numberWithProgress = 0;
 		foreach(var data in totalDatas)
 		{
-			if(data.LoadedXmlDoc == null || data.LoadedXmlDoc == null)
+			if(data.LoadedXmlDoc == null)
 			{
 				continue;
 			}

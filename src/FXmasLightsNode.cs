@@ -33,7 +33,7 @@ public class FXmasLightsNode : FNode
 	}
 	protected void Layout()
 	{
-		float padding = Futile.Screen.IsWidescreen ? 16 : 16;
+		float padding = 16;
 		// Lights are squares sized from the stack's long axis minus padding. For example, a height
 		// of 80 gives 64-unit lights.
 		float dim = (Futile.Screen.IsWidescreen ? Extents.width : Extents.height) - padding;
