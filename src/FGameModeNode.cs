@@ -52,8 +52,6 @@ public class FGameModeNode : FUIScrollListItemButton
 		// For a 256 row that is 64.
 		mOtherInfoLabel.DockInside( this, InnerDock.Bottom, ItemSize.x - 32, ItemSize.y - 96 - 64 - 32, offsetY: 16 );
 
-		string details = string.Empty;
-		
 		// Unlocked characters
 		FProtoUnit[] charProtos = FApp.ProtoUnitManager.GetProtoUnitsWithTag( "PlayerCharacter" );
 		foreach( FProtoUnit charProto in charProtos )
@@ -67,9 +65,7 @@ public class FGameModeNode : FUIScrollListItemButton
 		}
 		
 		// Play time and completion
-		details = FLoc.Format( "TimeSpentFormatSingleLine", FLoc.GetFormattedTime( currentSave.TotalGameTime ) ) + "\n" + currentSave.GetPercentCompleteString();
-		
-		mOtherInfoLabel.Text = details;
+		mOtherInfoLabel.Text = FLoc.Format( "TimeSpentFormatSingleLine", FLoc.GetFormattedTime( currentSave.TotalGameTime ) ) + "\n" + currentSave.GetPercentCompleteString();
 		
 		mTitleLabel.MoveToTop();
 		mCharactersUnlocked.MoveToTop();

@@ -858,8 +858,7 @@ public class FPlayerData
             guidBytes = FCoreUtil.SHA1Hash(FCoreUtil.Concat<Byte>(guidBytes, randomizer));
         }
         uint val = BitConverter.ToUInt32(guidBytes, 0);
-        float randFloat = (float)val / (float)uint.MaxValue;
-        return randFloat;
+        return (float)val / uint.MaxValue;
     }
 
     public bool IsInRandomSubset(float percent, byte[] randomizer = null)
