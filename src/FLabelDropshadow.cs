@@ -57,10 +57,10 @@ public class FLabelDropshadow : FNode
 		mDropShadow.DockInside(this, InnerDock.MIDDLE_CENTER, Extents.size, 2f, -2);
 		mLabel.DockInside(this, InnerDock.MIDDLE_CENTER, Extents.size, 0, 0);
 	}
-	public void ShrinkToFitContainer(bool which = true)
+	public void ShrinkToFitContainer(bool shrink = true)
 	{
-		mDropShadow.ShrinkToFitContainer(which);
-		mLabel.ShrinkToFitContainer(which);
+		mDropShadow.ShrinkToFitContainer(shrink);
+		mLabel.ShrinkToFitContainer(shrink);
 	}
 
 }
