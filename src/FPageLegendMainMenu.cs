@@ -513,7 +513,7 @@ public class FPageLegendMainMenu : FUIPage
 	}
 
 	/// <summary>
-	/// Adds the first Auto and first FreePlay slot of every save found to the current stats, plus
+	/// Adds the first normal and first classic slot of every save found to the current stats, plus
 	/// the permanent unlocks stored in each save. The flag is set first, so this never repeats,
 	/// even when nothing loads.
 	/// </summary>
@@ -539,7 +539,7 @@ public class FPageLegendMainMenu : FUIPage
 			var root = data.LoadedXmlDoc.DocumentElement;
 			playerStats.Deserialize(root.GetChildValue("SavedState", string.Empty));
 
-			//Add the auto and free play saves in
+			//Add the normal and classic saves in
 			if(playerStats.SwitchToFirstSaveSlotOfType((int)FPlayerStats.SaveTypes.NORMAL))
 			{
 				FApp.PlayerStats.SavedPlayerStates.Add(playerStats.CurrentPlayerState);
@@ -569,8 +569,8 @@ public class FPageLegendMainMenu : FUIPage
 	}
 
 	/// <summary>
-	/// Offers recovery only when at least two saves show progress above zero in their Auto or
-	/// FreePlay slot. Example: three saves, one with progress, means no prompt.
+	/// Offers recovery only when at least two saves show progress above zero in their normal or
+	/// classic slot. Example: three saves, one with progress, means no prompt.
 	/// </summary>
 	public void CheckForLostSaves()
 	{
@@ -629,7 +629,7 @@ public class FPageLegendMainMenu : FUIPage
 			FApp.HUD.PageSaveRecovery.UpdateSaves(totalDatas);
 		};
 
-		// DoTransfer is passed both for Yes and for the second-to-last callback.
+		// DoTransfer is passed both for Yes and for the Return key.
 		FApp.HUD.OpenYesNoDialog(FLoc.GetString("SaveRecovery.Prompt.Title"), FLoc.GetString("SaveRecovery.Prompt.Desc"),
 			FLoc.GetString("YesButton"), DoTransfer,
 			FLoc.GetString("NoButton"), null,

@@ -14,7 +14,7 @@ public class FPageSaveRecovery : FUIPage
 	protected FNode mDialog;
 	protected FSlicedSprite mBackground;
 	protected FLabel mTitleText;
-	protected FLabel mResetText;
+	protected FLabel mWarningText;
 	protected FNodeStack mButtonStack;
 
 	protected List<FSaveRecoveryNode> mButtons = new List<FSaveRecoveryNode>();
@@ -43,9 +43,9 @@ public class FPageSaveRecovery : FUIPage
 		mButtonStack = new FNodeStack(Name + ".SaveButtons", FNodeStack.Modes.TopDownDescending);
 		mButtonStack.SetParent(mBackground);
 
-		mResetText = new FLabel(Name + ".Reset", "DefaultStyle", FLoc.GetString("SaveRecovery.Warning"), 32);
-		mResetText.Color = Color.grey;
-		mResetText.SetParent(mBackground);
+		mWarningText = new FLabel(Name + ".Reset", "DefaultStyle", FLoc.GetString("SaveRecovery.Warning"), 32);
+		mWarningText.Color = Color.grey;
+		mWarningText.SetParent(mBackground);
 	}
 	public override void LayoutPage()
 	{
@@ -60,7 +60,7 @@ public class FPageSaveRecovery : FUIPage
 		Vector2 titleSize = new Vector2(cSize.x - padding*2, 64);
 		mTitleText.DockInside(mBackground, InnerDock.TOP_CENTER, titleSize, 0, -padding);
 
-		mResetText.DockInside(mBackground, InnerDock.BOTTOM_CENTER, cSize.x - 32f, 48, 0, 16f);
+		mWarningText.DockInside(mBackground, InnerDock.BOTTOM_CENTER, cSize.x - 32f, 48, 0, 16f);
 
 		Vector2 stackSize = new Vector2(cSize.x - padding*2, cSize.y - padding*3 - titleSize.y);
 		// The stack hangs below the title rather than filling the background. The warning text is
