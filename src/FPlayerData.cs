@@ -593,7 +593,7 @@ public class FPlayerData
         HighestBuildNumberSeen = root.GetChildValue("HighestBuildNumberSeen", -1);
         
         // push scroll
-        PushScroll = root.GetChildValue("PushScroll", true);
+        PushScroll = root.GetChildValue("PushScroll", DefaultPushScroll);
         // Area sizes saved before version 6 are ignored, and the default is used instead.
         if (mVersion < 6)
         {
